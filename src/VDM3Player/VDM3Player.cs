@@ -1,0 +1,27 @@
+using System;
+
+namespace VDM3Player
+{
+    /// <summary>
+    /// Basic Event Handler
+    /// </summary>
+    /// <param name="sender">object sender</param>
+    /// <param name="e">BasicEventArgs</param>
+    public delegate void BasicEventHandler(object sender, BasicEventArgs e);
+
+    /// <summary>
+    /// Object Param Event Handler
+    /// </summary>
+    /// <param name="sender">object sender</param>
+    /// <param name="e">ObjectPramEventArgs</param>
+    public delegate void ObjectPramEventHandler(object sender, ObjectPramEventArgs e);
+
+    // Define the state of the Player
+    enum PlayState : int
+    {
+        /// <summary>
+        /// The values are implicit (Stopped = 0), so reordering the members changes their numbers.
+        /// </summary>
+        Stopped, Paused, Running, Init
+    }
+}
