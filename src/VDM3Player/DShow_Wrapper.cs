@@ -191,8 +191,9 @@ namespace VDM3Player
                     {
                         // Only the graph builder is released. Every other field is a cast of the
                         // same COM object, so clearing them is enough and releasing them again
-                        // would over-release it.
-                        Marshal.ReleaseComObject(this.graphBuilder);
+                        // would over-release it. A graph that is not a COM object is only cleared.
+                        if (Marshal.IsComObject(this.graphBuilder))
+                            Marshal.ReleaseComObject(this.graphBuilder);
                         this.graphBuilder = null;
                     }
                     GC.Collect();

@@ -40,9 +40,9 @@ namespace VDM3Player
         //グラフの表示設定パラメータ
         public bool[] DataEnabled = new bool[MAX_CHART_DATA] { true, true, true, true, true, true, true, true, true, true };
         public string[] DataColor = new string[MAX_CHART_DATA] { "Black", "Red", "Blue", "Green", "Gold", "Turquoise", "Magenta", "Olive", "Orange", "Purple" };
-        public double AxisXMax;
+        public double AxisXMax = 100;
         public double AxisXMin;
-        public double AxisXInt;
+        public double AxisXInt = 50;
         public double AxisYMax;
         public double AxisYMin;
         public double AxisYInt;

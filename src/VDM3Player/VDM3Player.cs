@@ -16,6 +16,23 @@ namespace VDM3Player
     /// <param name="e">ObjectPramEventArgs</param>
     public delegate void ObjectPramEventHandler(object sender, ObjectPramEventArgs e);
 
+    /// <summary>
+    /// Basic Event Args
+    /// </summary>
+    public class BasicEventArgs : EventArgs
+    {
+        public int EventIndex;
+    }
+
+    /// <summary>
+    /// Object Param Event Args
+    /// </summary>
+    public class ObjectPramEventArgs : BasicEventArgs
+    {
+        public double Value1;
+        public string Value2;
+    }
+
     // Define the state of the Player
     enum PlayState : int
     {
