@@ -70,6 +70,7 @@ namespace VDM3Player
         /// </summary>
         public Point[] UserLineS = new Point[MAX_USER_LINE];
         public Point[] UserLineE = new Point[MAX_USER_LINE];
+        [XmlIgnore]
         public Color[] ULineColor = new Color[MAX_USER_LINE] { Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red };
 
         public bool Save;
