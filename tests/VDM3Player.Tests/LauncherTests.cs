@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -82,6 +84,28 @@ namespace VDM3Player.Tests
             TestSupport.Get<Button>(launcher, "btnGraph").PerformClick();
             TestSupport.Get<Button>(launcher, "btnVideo2").PerformClick();
             Assert.True(graph.Visible && video.Visible);
+            Quit(launcher);
+        }
+
+        [Fact]
+        public void AFileThatIsNotAVideoLeavesThePlayerRunning()
+        {
+            frmLauncher launcher = Start(0);
+            frmVideo video = TestSupport.Get<frmVideo[]>(launcher, "FrmVideo")[1];
+            string text = Path.Combine(Directory.CreateDirectory(TestSupport.Root).FullName, "text.avi");
+            File.WriteAllText(text, "plain text");
+
+            // On Mono an exception while painting the empty overlay would end the program.
+            Exception painting = null;
+            ThreadExceptionEventHandler record = (s, e) => painting = e.Exception;
+            Application.ThreadException += record;
+            try
+            {
+                Assert.Equal(1, TestSupport.ClosingMessageBoxes(() => video.LoadVideoFile(text)));
+                TestSupport.PumpUntil(() => painting != null, 1000);
+            }
+            finally { Application.ThreadException -= record; }
+            Assert.Null(painting);
             Quit(launcher);
         }
 
