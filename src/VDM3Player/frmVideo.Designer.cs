@@ -395,6 +395,7 @@ namespace VDM3Player
             int H = 0;
             leftPlayer.GetOriginalVideoSize(out W, out H);
             FrmOverlay.SetOrgimgSize(new Size(W, H));
+            ResizeProc();
 
             return ret;
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
@@ -20,7 +21,6 @@ namespace VDM3Player.Tests
             video.LoadVideoFile(TestSupport.WriteAvi("overlay.avi", 320, 240, 40000, 250));
             Panel bar = TestSupport.Get<Panel>(video, "pnlCmdBase");
             video.ClientSize = new Size(640, 480 + bar.Height);
-            video.ResizeProc();
             overlay = TestSupport.Get<frmOverlay>(video, "FrmOverlay");
             return video;
         }
@@ -86,6 +86,19 @@ namespace VDM3Player.Tests
             video.ClientSize = new Size(1000, 600 + bar.Height);
             Application.DoEvents();
             Assert.Equal(new Size(800, 600), overlay.Size);
+            TestSupport.CloseVideo(video);
+        }
+
+        [Fact]
+        public void OpeningAClipFitsTheOverlayToTheImageAreaAboveTheCommandBar()
+        {
+            frmVideo video = TestSupport.ShowVideo(0);
+            video.ClientSize = new Size(320, 240);
+            Application.DoEvents();
+            video.LoadVideoFile(TestSupport.WriteAvi("large.avi", 640, 480, 40000, 250));
+            Panel bar = TestSupport.Get<Panel>(video, "pnlCmdBase");
+            double mag = Math.Min(320 / 640.0, (240 - bar.Height) / 480.0);
+            Assert.Equal(new Size((int)(640 * mag), (int)(480 * mag)), TestSupport.Get<frmOverlay>(video, "FrmOverlay").Size);
             TestSupport.CloseVideo(video);
         }
 
