@@ -23,8 +23,13 @@ namespace VDM3
                 typeName = typeName.Remove(begin, end - begin);
             }
 
-            // Returns null instead of throwing when the type cannot be found.
+            // Only this program's own types are read. Any other type, or one that cannot be found,
+            // throws instead of falling back to the formatter's own binding.
             Type type = Type.GetType(typeName, false);
+            if (type == null || type.Assembly != typeof(IgnoreVersionBinder).Assembly)
+            {
+                throw new SerializationException(typeName);
+            }
 
             return type;
         }

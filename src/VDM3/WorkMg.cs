@@ -61,6 +61,7 @@ namespace VDM3
         static WorkMg()
         {
             Instance.OnLine = false;
+            InitChartParams();
         }
 
         private static void InitChartParams()

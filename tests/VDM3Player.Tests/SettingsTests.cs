@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using VDM3;
 using Xunit;
 
@@ -135,6 +137,29 @@ namespace VDM3Player.Tests
             Assert.Equal(sTime, WorkMg.Instance.STime);
             Assert.Equal(3, WorkMg.Instance.MachineType);
             Assert.Equal(2, WorkMg.Instance.RecChNum);
+
+            // A file that holds another type is refused before that type is built.
+            string other = Path.Combine(TestSupport.Root, "other.bin");
+            using (FileStream fs = File.Create(other))
+                new BinaryFormatter().Serialize(fs, new NotAWorkRecord());
+            WorkMg loaded = WorkMg.Instance;
+            bool ret = true;
+            Assert.Equal(1, TestSupport.ClosingMessageBoxes(() => ret = WorkMg.LoadFromBinaryFile(other)));
+            Assert.False(ret);
+            Assert.False(NotAWorkRecord.Built);
+            Assert.Same(loaded, WorkMg.Instance);
+        }
+
+        [Serializable]
+        class NotAWorkRecord
+        {
+            public static bool Built;
+
+            [OnDeserialized]
+            void Mark(StreamingContext context)
+            {
+                Built = true;
+            }
         }
     }
 }
