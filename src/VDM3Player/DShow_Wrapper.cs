@@ -84,7 +84,7 @@ namespace VDM3Player
                 this.mediaSeeking = (IMediaSeeking)this.graphBuilder;
                 this.mediaPosition = (IMediaPosition)this.graphBuilder;
                 // The "as" casts give null when an interface is missing. videoWindow is still used
-                // without a null check in the lines below and in CloseInterfaces.
+                // without a null check in the lines below.
                 this.videoWindow = this.graphBuilder as IVideoWindow;
                 this.basicVideo = this.graphBuilder as IBasicVideo;
                 this.basicAudio = this.graphBuilder as IBasicAudio;
@@ -113,9 +113,9 @@ namespace VDM3Player
             }
             catch
             {
-                // On failure the state stays Init and any partly assigned interfaces remain in
-                // their fields. hr holds the last HRESULT returned, which may be 0 if a cast
-                // threw.
+                // On failure the state stays Init and the partly built graph is released. hr holds
+                // the last HRESULT returned, which may be 0 if a cast threw.
+                this.CloseInterfaces();
                 return (hr);
 
             }
@@ -156,11 +156,14 @@ namespace VDM3Player
                 lock (this)
                 {
                     // Relinquish ownership (IMPORTANT!) after hiding video window
-                    hr = this.videoWindow.put_Visible(OABool.False);
-                    DsError.ThrowExceptionForHR(hr);
+                    if (this.videoWindow != null)
+                    {
+                        hr = this.videoWindow.put_Visible(OABool.False);
+                        DsError.ThrowExceptionForHR(hr);
 
-                    hr = this.videoWindow.put_Owner(IntPtr.Zero);
-                    DsError.ThrowExceptionForHR(hr);
+                        hr = this.videoWindow.put_Owner(IntPtr.Zero);
+                        DsError.ThrowExceptionForHR(hr);
+                    }
 
                     // Disable event callbacks
                     if (this.mediaEventEx != null)
@@ -569,10 +572,9 @@ namespace VDM3Player
                 return ("00:00:00");
             }
 
-            // Both operands are cast to int before dividing, so a rate of 0.5 truncates to 0 and
-            // the division throws. A rate of 1.5 becomes 1, and 90.9 seconds becomes 90 / 1 = 90,
-            // shown as "0:01:30".
-            int iTime = (int)this.GetCurrentTime() / (int)this.playTimeRate;
+            // The position is divided by playTimeRate before it is cast to whole seconds, as in
+            // GetCurrentTimeStringMsec.
+            int iTime = (int)(this.GetCurrentTime() / this.playTimeRate);
 
             int hour = iTime / 3600;
             int minute = (iTime % 3600) / 60;

@@ -242,6 +242,11 @@ namespace VDM3Player
             using (RegistryKey key = GetSettingRegistry())
             {
                 byte[] dat = (byte[])key.GetValue("");
+                if (dat == null)
+                {
+                    // Nothing has been saved yet: the defaults stay
+                    return;
+                }
                 using (MemoryStream ms = new MemoryStream(dat, false))
                 {
                     Instance = (Settings)formatter.Deserialize(ms);

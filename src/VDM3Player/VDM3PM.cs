@@ -72,6 +72,14 @@ namespace VDM3Player
         public Point[] UserLineE = new Point[MAX_USER_LINE];
         [XmlIgnore]
         public Color[] ULineColor = new Color[MAX_USER_LINE] { Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red, Color.Red };
+        /// <summary>
+        /// ULineColor as ARGB values for the XML settings file, which cannot hold a Color.
+        /// </summary>
+        public int[] ULineColorArgb
+        {
+            get { return (ULineColor == null) ? null : Array.ConvertAll(ULineColor, c => c.ToArgb()); }
+            set { ULineColor = (value == null) ? null : Array.ConvertAll(value, Color.FromArgb); }
+        }
 
         public bool Save;
         

@@ -125,7 +125,7 @@ namespace VDM3Player
             {
                 w = (int)(w * Mag);
                 h = (int)(h * Mag);
-                this.ClientSize = new Size(w, h);
+                this.ClientSize = new Size(w, (pnlCmdBase.Visible) ? h + pnlCmdBase.Height : h);
             }
         }
 
@@ -218,7 +218,7 @@ namespace VDM3Player
             string strInfo;
             string strTxtPath = strSrc;
             string str_ext = System.IO.Path.GetExtension(strTxtPath);
-            strTxtPath = strTxtPath.Replace(str_ext, ".txt");
+            strTxtPath = strTxtPath.Substring(0, strTxtPath.Length - str_ext.Length) + ".txt";
             try
             {
                 if (!(System.IO.File.Exists(strTxtPath))) return iDefFps;
@@ -591,6 +591,7 @@ namespace VDM3Player
                 // ビデオファイルを開く
                 LoadVideoFile(ofd.FileName );
             }
+            ofd.Dispose();
         }
 
         /// <summary>

@@ -54,6 +54,8 @@ namespace VDM3Player.Tests
                 player.SetPosition(3.0);
                 Assert.Equal(3.0, player.GetCurrentTime(), 6);
                 Assert.Equal("0:03.000", player.GetCurrentTimeStringMsec());
+                player.SetPlaytimeRate(0.5);
+                Assert.Equal("0:00:06", player.GetCurrentTimeString());
                 Assert.Equal(0, player.StopClip());
                 Assert.Equal(PlayState.Stopped, player.GetStatus());
                 Assert.Equal(0.0, player.GetCurrentTime(), 6);
@@ -63,14 +65,19 @@ namespace VDM3Player.Tests
         [Fact]
         public void MissingFileAndFileThatIsNotAviFail()
         {
+            System.IO.Directory.CreateDirectory(TestSupport.Root);
             string text = System.IO.Path.Combine(TestSupport.Root, "not-avi.avi");
             System.IO.File.WriteAllText(text, "RIFF but not a movie");
             using (var owner = new Form())
             {
                 DShow_Wrapper player = NewPlayer();
                 Assert.True(player.OpenMedia(owner.Handle, System.IO.Path.Combine(TestSupport.Root, "missing.avi")) < 0);
-                Assert.True(player.OpenMedia(owner.Handle, text) < 0);
+                int ret = 0;
+                Assert.Equal(0, TestSupport.ClosingMessageBoxes(() => ret = player.OpenMedia(owner.Handle, text)));
+                Assert.True(ret < 0);
                 Assert.Equal(PlayState.Init, player.GetStatus());
+                // The graph of the failed open is released.
+                Assert.Null(TestSupport.Get<object>(player, "graphBuilder"));
             }
         }
     }

@@ -93,12 +93,14 @@ namespace VDM3Player.Tests
         }
 
         [Fact]
-        public void ResetSizeFitsTheClientAreaToTheClip()
+        public void ResetSizeFitsTheImageAreaAboveTheCommandBarToTheClip()
         {
             frmVideo video = TestSupport.ShowVideo(1);
             video.LoadVideoFile(TestSupport.WriteAvi("reset.avi", 352, 288, 40000, 50));
             video.ResetWindowSize(1.0);
-            Assert.Equal(new Size(352, 288), video.ClientSize);
+            Panel bar = TestSupport.Get<Panel>(video, "pnlCmdBase");
+            Assert.Equal(new Size(352, 288 + bar.Height), video.ClientSize);
+            Assert.Equal(1.0, video.mViewMag, 6);
             TestSupport.CloseVideo(video);
         }
     }

@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using Microsoft.Win32;
 using VDM3;
 using Xunit;
 
@@ -36,7 +38,7 @@ namespace VDM3Player.Tests
         }
 
         [Fact]
-        public void XmlFileKeepsPlacesScalesAndLinesAndLeavesColoursAtDefault()
+        public void XmlFileKeepsPlacesScalesLinesAndColours()
         {
             string config = Path.Combine(TestSupport.Root, "config");
             if (Directory.Exists(config)) Directory.Delete(config, true);
@@ -51,7 +53,7 @@ namespace VDM3Player.Tests
             }));
             Assert.False(missing);
             Assert.True(saved && loaded);
-            AssertRestored(Color.Red);
+            AssertRestored(Color.Blue);
         }
 
         [Fact]
@@ -70,6 +72,13 @@ namespace VDM3Player.Tests
         [Fact]
         public void RegistryKeepsPlacesScalesLinesAndColours()
         {
+            // First run: nothing saved in the registry yet, so the defaults stay.
+            using (var key = (RegistryKey)typeof(Settings).GetMethod("GetSettingRegistry", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null))
+                key.DeleteValue("", false);
+            Settings defaults = Settings.Instance;
+            Settings.LoadFromRegistry();
+            Assert.Same(defaults, Settings.Instance);
+
             Store();
             Assert.Equal(0, TestSupport.ClosingMessageBoxes(() =>
             {
