@@ -221,10 +221,10 @@ namespace VDM3Player
                 Settings.Instance.SetFrmSize(Index, VDM3PM.FRM_GRAPH, FrmGraph.Size);
             }
 
-            // ビデオは SsveWindowSetting(0) の後でなければ閉じない(FormClosed で位置を保存)
+            // ビデオは SaveWindowSetting(0) の後でなければ閉じない(FormClosed で位置を保存)
             foreach (frmVideo video in FrmVideo)
             {
-                video.SsveWindowSetting(0, false);
+                video.SaveWindowSetting(0, false);
                 video.Close();
             }
 

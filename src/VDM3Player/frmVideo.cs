@@ -103,7 +103,7 @@ namespace VDM3Player
         ///
         /// <returns>再生時間</returns>
         ///
-        public double GetGetDurationTime()
+        public double GetDurationTime()
         {
             return leftPlayer.GetDurationTime();
         }
@@ -302,15 +302,15 @@ namespace VDM3Player
         /// Window位置サイズの保存
         /// </summary>
         /// <param name="Index">Clip index</param>
-        /// <param name="Refreah">true:Refresh</param>
+        /// <param name="Refresh">true:Refresh</param>
         /// <returns>なし</returns>
         ///
-        public void SsveWindowSetting(int Index, bool Refreah)
+        public void SaveWindowSetting(int Index, bool Refresh)
         {
             if (Index == 0) mClose = true;
 
             // Clip Index
-            if (Refreah)
+            if (Refresh)
             {
                 int kind = (mDevNo == 0) ? 4 : 5;
                 Settings.Instance.SetFrmPos(Index, kind, this.Location);
@@ -518,7 +518,7 @@ namespace VDM3Player
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void frmMain_Load(object sender, EventArgs e)
+        private void frmVideo_Load(object sender, EventArgs e)
         {
             // ウィンドウサイズ調整
             int cmdH = (pnlCmdBase.Visible) ? 480 + pnlCmdBase.Height:480;
@@ -650,7 +650,7 @@ namespace VDM3Player
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void frmMain_SizeChanged(object sender, EventArgs e)
+        private void frmVideo_SizeChanged(object sender, EventArgs e)
         {
               ResizeProc();
         }
@@ -663,7 +663,7 @@ namespace VDM3Player
         private void frmVideo_FormClosed(object sender, FormClosedEventArgs e)
         {
             FrmOverlay.Close();
-            SsveWindowSetting(0, Settings.Instance.AutoSavePos);            
+            SaveWindowSetting(0, Settings.Instance.AutoSavePos);            
         }
 
         /// <summary>
@@ -899,8 +899,8 @@ namespace VDM3Player
             this.ShowInTaskbar = false;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmVideo_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmVideo_FormClosed);
-            this.Load += new System.EventHandler(this.frmMain_Load);
-            this.SizeChanged += new System.EventHandler(this.frmMain_SizeChanged);
+            this.Load += new System.EventHandler(this.frmVideo_Load);
+            this.SizeChanged += new System.EventHandler(this.frmVideo_SizeChanged);
             this.VisibleChanged += new System.EventHandler(this.frmVideo_VisibleChanged);
             this.Move += new System.EventHandler(this.frmVideo_Move);
             this.Resize += new System.EventHandler(this.frmVideo_Resize);

@@ -107,7 +107,7 @@ namespace VDM3Player.Tests
         {
             frmVideo video = TestSupport.ShowVideo(1);
             TestSupport.Get<frmOverlay>(video, "FrmOverlay").SetPixelScale(0.25);
-            video.SsveWindowSetting(0, true);
+            video.SaveWindowSetting(0, true);
             TestSupport.CloseVideo(video);
 
             video = TestSupport.ShowVideo(1);

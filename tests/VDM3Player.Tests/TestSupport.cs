@@ -70,7 +70,7 @@ namespace VDM3Player.Tests
 
         public static void CloseVideo(frmVideo video)
         {
-            video.SsveWindowSetting(0, false);
+            video.SaveWindowSetting(0, false);
             video.Close();
             Application.DoEvents();
         }
