@@ -284,7 +284,7 @@ namespace VDM3Player
             {
                 Width = 0;
                 Height = 0;
-                hr = 1;
+                hr = S_NG;
             }
             return( hr );
         }
@@ -306,7 +306,7 @@ namespace VDM3Player
             {
                 Width = 0;
                 Height = 0;
-                hr = 1;
+                hr = S_NG;
             }
             return (hr);
         }
@@ -323,7 +323,7 @@ namespace VDM3Player
             hr = frameStepTest.CanStep(0, null);
             // CanStep returns S_FALSE (1) when stepping is not supported. Only S_OK enables frame
             // stepping.
-            if (hr == 0)
+            if (hr == S_OK)
             {
                 this.frameStep = frameStepTest;
                 return (true);

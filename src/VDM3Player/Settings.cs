@@ -307,16 +307,16 @@ namespace VDM3Player
 			}
 			if(Instance.Pm[Index].UserLineS == null)
             {
-                Instance.Pm[Index].UserLineS = new Point[10];
+                Instance.Pm[Index].UserLineS = new Point[VDM3PM.MAX_USER_LINE];
             }
             if(Instance.Pm[Index].UserLineE == null)
             {
-                Instance.Pm[Index].UserLineE = new Point[10];
+                Instance.Pm[Index].UserLineE = new Point[VDM3PM.MAX_USER_LINE];
             }
             if(Instance.Pm[Index].ULineColor == null)
             {
-                Instance.Pm[Index].ULineColor = new Color[10];
-                for(int i=0; i<10; i++)
+                Instance.Pm[Index].ULineColor = new Color[VDM3PM.MAX_USER_LINE];
+                for(int i=0; i<VDM3PM.MAX_USER_LINE; i++)
                 {
                     Instance.Pm[Index].ULineColor[i] = Color.Red;
                 }

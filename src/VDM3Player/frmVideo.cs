@@ -312,7 +312,7 @@ namespace VDM3Player
             // Clip Index
             if (Refresh)
             {
-                int kind = (mDevNo == 0) ? 4 : 5;
+                int kind = (mDevNo == 0) ? VDM3PM.FRM_CAMERA1 : VDM3PM.FRM_CAMERA2;
                 Settings.Instance.SetFrmPos(Index, kind, this.Location);
                 Settings.Instance.SetFrmSize(Index, kind, this.Size);
             }
@@ -331,7 +331,7 @@ namespace VDM3Player
         public void LoadWindowSetting(int Index)
         {
             if (!(Settings.Instance.IsLoad)) return; // SettingsよりLoadされてなかったらNOP
-            int kind = (mDevNo == 0) ? 4 : 5;
+            int kind = (mDevNo == 0) ? VDM3PM.FRM_CAMERA1 : VDM3PM.FRM_CAMERA2;
             this.Location = Settings.Instance.GetFrmPos(Index, kind);
             System.Drawing.Size fs = Settings.Instance.GetFrmSize(Index, kind);
             if ((fs.Height != 0) || (fs.Width != 0)) this.Size = fs;
