@@ -149,9 +149,7 @@ namespace VDM3
                 {
                     BinaryFormatter f = new BinaryFormatter();
                     f.Binder = new IgnoreVersionBinder();
-                    object obj = f.Deserialize(fs);
-
-                    Instance = (WorkMg)obj;
+                    Instance = (WorkMg)f.Deserialize(fs);
                 }
             }
             catch (Exception ex)

@@ -263,8 +263,7 @@ namespace VDM3Player
             {
                 return S_NG;
             }
-            Rectangle rect1 = new Rectangle(0, 0, Width, Height);
-            return this.InitVideoWindow(rect1);
+            return this.InitVideoWindow(new Rectangle(0, 0, Width, Height));
         }
 
         /// <summary>
@@ -348,8 +347,7 @@ namespace VDM3Player
                 return -1;
             }
 
-            int hr = 0;
-            hr = this.mediaControl.Run();
+            int hr = this.mediaControl.Run();
             DsError.ThrowExceptionForHR(hr);
 
             this.currentState = PlayState.Running;
@@ -777,7 +775,7 @@ namespace VDM3Player
         {
             // The loop drains every queued event without waiting (timeout 0). It is meant to be
             // called when the window receives the WMGraphNotify message.
-            if ((this.graphBuilder as IMediaEventEx) is IMediaEventEx)
+            if (this.graphBuilder is IMediaEventEx)
             {
                 EventCode ev;
                 IntPtr param1, param2;

@@ -142,9 +142,7 @@ namespace VDM3Player
 				using (StreamReader reader = new StreamReader(FilePathName, new UTF8Encoding(false)))
 				{
 					XmlSerializer serializer=new XmlSerializer(typeof(Settings));
-					object obj = serializer.Deserialize(reader);
-
-					Instance = (Settings)obj;
+					Instance = (Settings)serializer.Deserialize(reader);
 				}
             }
             catch(Exception ex)
@@ -197,9 +195,7 @@ namespace VDM3Player
 	            using (FileStream fs = new FileStream(FilePathName, FileMode.Open, FileAccess.Read)) 
 	            {
 	                BinaryFormatter f = new BinaryFormatter();
-					object obj = f.Deserialize(fs);
-
-					Instance = (Settings)obj;
+					Instance = (Settings)f.Deserialize(fs);
 	            }
             }
             catch(Exception ex)

@@ -179,9 +179,8 @@ namespace VDM3Player
             }
             if (msg.Msg == WM_SYSCOMMAND)
             {
-                System.IntPtr SC = msg.WParam;
                 // Screen Save Send
-                if (SC.ToInt32() == SC_SCREENSAVE)
+                if (msg.WParam.ToInt32() == SC_SCREENSAVE)
                 { 
                     return; 
                 }
@@ -266,7 +265,7 @@ namespace VDM3Player
             {
                 string str_now_time = leftPlayer.GetCurrentTimeStringMsec();
                 lblCurrentTime.Text = str_now_time;
-                dblPoint = (double)(leftPlayer.GetCurrentTime() * 100.0);
+                dblPoint = leftPlayer.GetCurrentTime() * 100.0;
 
                 if (dblPoint > tbrSeekBar.Maximum) dblPoint = tbrSeekBar.Maximum;
                 if (dblPoint < tbrSeekBar.Minimum) dblPoint = tbrSeekBar.Minimum;
@@ -294,8 +293,7 @@ namespace VDM3Player
 
             double bV = (double)Width / (double)orgW;
             double bH = (double)Height / (double)orgH;
-            double b = (bV < bH) ? bV : bH;
-            return b;
+            return (bV < bH) ? bV : bH;
         }
 
         /// <summary>
@@ -410,7 +408,7 @@ namespace VDM3Player
             leftPlayer.SetPosition(Position);
 
             double Point = SetNowVideoTime();
-            if (this.Tag.Equals((object)0) && (FrmGraph != null))
+            if (this.Tag.Equals(0) && (FrmGraph != null))
                 FrmGraph.SetPositionLine(Point);
 
             return true;
@@ -454,7 +452,7 @@ namespace VDM3Player
                 SetNowVideoTime();
 
                 // Graphウィンドウにタイミングを送る
-                if (this.Tag.Equals((object)0) && (FrmGraph != null))
+                if (this.Tag.Equals(0) && (FrmGraph != null))
                     FrmGraph.SetPositionLine(0.0);
             }
         }
@@ -673,7 +671,7 @@ namespace VDM3Player
         /// <param name="e"></param>
         private void btnResetSize_Click(object sender, EventArgs e)
         {
-            ResetWindowSize(1.0F);
+            ResetWindowSize(1.0);
         }
 
         /// <summary>
