@@ -32,7 +32,7 @@ namespace VDM3Player
         /// </summary>
         private DsLong StartPosition = new DsLong(0);
         private double playTimeRate = 1.0;
-        private int stepFlameCnt = 1;
+        private int stepFrameCnt = 1;
         /// <summary>
         /// The DirectShow volume scale runs from -10000 (silence) to 0 (full), in hundredths of a
         /// decibel.
@@ -514,10 +514,10 @@ namespace VDM3Player
                     long lPos, lStop;
                     this.mediaSeeking.GetPositions(out lPos, out lStop);
 
-                    // The position moves by stepFlameCnt frames and the stop position is kept. The
+                    // The position moves by stepFrameCnt frames and the stop position is kept. The
                     // start is not clamped to the clip length.
                     this.mediaSeeking.SetPositions(
-                        new DsLong(lPos + this.stepFlameCnt),
+                        new DsLong(lPos + this.stepFrameCnt),
                         AMSeekingSeekingFlags.AbsolutePositioning,
                         new DsLong(lStop),
                         AMSeekingSeekingFlags.Segment);
@@ -551,7 +551,7 @@ namespace VDM3Player
                 // The position is not clamped at zero, so stepping back from frame 0 asks for a
                 // negative position.
                 this.mediaSeeking.SetPositions(
-                    new DsLong(lPos - this.stepFlameCnt),
+                    new DsLong(lPos - this.stepFrameCnt),
                     AMSeekingSeekingFlags.AbsolutePositioning,
                     new DsLong(lStop),
                     AMSeekingSeekingFlags.Segment);
@@ -745,9 +745,9 @@ namespace VDM3Player
         /// ビデオステップフレームを設定する
         /// </summary>
         /// <param name="iCnt"></param>
-        public void SetStepFlames(int iCnt)
+        public void SetStepFrames(int iCnt)
         {
-            this.stepFlameCnt = iCnt;
+            this.stepFrameCnt = iCnt;
         }
 
         /// <summary>

@@ -364,7 +364,7 @@ namespace VDM3Player
                     int result = this.leftPlayer.OpenMedia(this.Handle, PathName);
                     if (result == 0)
                     {
-                        leftPlayer.SetStepFlames(2);
+                        leftPlayer.SetStepFrames(2);
                         tbrSeekBar.Maximum = (int)(leftPlayer.GetDurationTime() * 100);
                         if (FrmOverlay != null)
                             FrmOverlay.ClearUserLine();
