@@ -44,8 +44,8 @@ namespace VDM3
 
         public bool OnLine;
 
-        public bool[] DataEnabled = new bool[10];
-        public string[] DataColor = new string[10];
+        public bool[] DataEnabled = new bool[VDM3Player.VDM3PM.MAX_CHART_DATA];
+        public string[] DataColor = new string[VDM3Player.VDM3PM.MAX_CHART_DATA];
 
         [OptionalField]
         public double AxisXMax;
